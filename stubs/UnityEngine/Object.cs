@@ -304,16 +304,17 @@ namespace UnityEngine
                 .FirstOrDefault(m => m.Name == name && m.GetParameters().Length <= 1);
 
         /// <summary>Calls a script's method by name. As in Unity, an exception is logged and the frame goes on.</summary>
-        internal static void Call(MonoBehaviour target, string name, object value = null)
+        internal static object Call(MonoBehaviour target, string name, object value = null)
         {
             var m = Method(target.GetType(), name);
             try
             {
-                m?.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { value });
+                return m?.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { value });
             }
             catch (TargetInvocationException e)
             {
                 Debug.LogError(e.InnerException);
+                return null;
             }
         }
 
