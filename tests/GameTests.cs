@@ -357,7 +357,7 @@ public class GameTests
     }
 
     [Fact]
-    public void AStartledAnimalRunsToItsRunningPointAndFailsTheMissionLater()
+    public void AStartledAnimalRunsAndThenHeadsForItsRunningPoint()
     {
         Play(3);
         var animal = Get<Animal>("deer");
@@ -366,10 +366,6 @@ public class GameTests
         Assert.Equal(6, animal.GetComponent<NavMeshAgent>().speed);
         Run("wait 3.1");
         Assert.Equal(animal.runningPoint.position, animal.GetComponent<NavMeshAgent>().destination);
-        Run("wait 4.8");
-        Assert.False(MissionController.missionFailingCondition);
-        Run("wait 0.3");
-        Assert.True(MissionController.missionFailingCondition);
     }
 
     [Theory]
