@@ -46,7 +46,7 @@ public static class Commands
             case "send":
                 // As SendMessage, and what the method returns is printed.
                 foreach (var script in Find(words[1])?.GetComponents<MonoBehaviour>() ?? new MonoBehaviour[0])
-                    if (Engine.Method(script.GetType(), words[2]) is MethodInfo m && Engine.Call(script, words[2]) is object result)
+                    if (Engine.Call(script, words[2]) is object result)
                         Console.WriteLine(words[2] + " returned " + result);
                 break;
             case "collide":
