@@ -38,9 +38,7 @@ namespace com.brirevio.ad
                 using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
                 using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
                 {
-                    // This class handle is not in a using block, so it is not disposed here,
-                    // unlike the others.
-                    AndroidJavaClass jc_sdk = new AndroidJavaClass("com.brirevio.ad.ADManager");
+                    using (AndroidJavaClass jc_sdk = new AndroidJavaClass("com.brirevio.ad.ADManager"))
                     using (AndroidJavaObject jo_sdk = jc_sdk.CallStatic<AndroidJavaObject>("getInstance"))
                     {
                         jo_sdk.Call("init", jo, callbackObjectName);
@@ -58,7 +56,7 @@ namespace com.brirevio.ad
                 using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
                 using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
                 {
-                    AndroidJavaClass jc_sdk = new AndroidJavaClass("com.brirevio.ad.ADManager");
+                    using (AndroidJavaClass jc_sdk = new AndroidJavaClass("com.brirevio.ad.ADManager"))
                     using (AndroidJavaObject jo_sdk = jc_sdk.CallStatic<AndroidJavaObject>("getInstance"))
                     {
                         jo_sdk.Call("onExit", jo);
@@ -80,7 +78,7 @@ namespace com.brirevio.ad
                 using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
                 using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
                 {
-                    AndroidJavaClass jc_sdk = new AndroidJavaClass("com.brirevio.ad.ADManager");
+                    using (AndroidJavaClass jc_sdk = new AndroidJavaClass("com.brirevio.ad.ADManager"))
                     using (AndroidJavaObject jo_sdk = jc_sdk.CallStatic<AndroidJavaObject>("getInstance"))
                     {
                         jo_sdk.Call("instl", jo, callbackObjectName);
@@ -101,7 +99,7 @@ namespace com.brirevio.ad
                 using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
                 using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
                 {
-                    AndroidJavaClass jc_sdk = new AndroidJavaClass("com.brirevio.ad.ADManager");
+                    using (AndroidJavaClass jc_sdk = new AndroidJavaClass("com.brirevio.ad.ADManager"))
                     using (AndroidJavaObject jo_sdk = jc_sdk.CallStatic<AndroidJavaObject>("getInstance"))
                     {
                         jo_sdk.Call("video", jo, callbackObjectName);
@@ -122,7 +120,7 @@ namespace com.brirevio.ad
                 using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
                 using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
                 {
-                    AndroidJavaClass jc_sdk = new AndroidJavaClass("com.brirevio.ad.ADManager");
+                    using (AndroidJavaClass jc_sdk = new AndroidJavaClass("com.brirevio.ad.ADManager"))
                     using (AndroidJavaObject jo_sdk = jc_sdk.CallStatic<AndroidJavaObject>("getInstance"))
                     {
                         jo_sdk.Call("banner", jo, callbackObjectName);
