@@ -11,7 +11,7 @@ using Xunit;
 // The engine stand-in is one static world, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each job of the game, driven through the start's scenes and commands.</summary>
+/// <summary>Each feature of the game, driven through the start's scenes and commands.</summary>
 public class GameTests
 {
     readonly StringWriter output = new StringWriter();
